@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 namespace ICU.DAL {
 
     public static class Db {
-        private static string ConStr = "Data Source=mssql.example;Initial Catalog=app_db;User ID=app_user;Password=<PASSWORD>;";
+        private static string ConStr = System.Configuration.ConfigurationManager.ConnectionStrings["ICU"]?.ConnectionString ?? "Data Source=mssql.example;Initial Catalog=app_db;User ID=app_user;Password=<PASSWORD>;";
 
         /// <summary>
         /// Returns false only for SqlException; other failures, such as a null parameters array or

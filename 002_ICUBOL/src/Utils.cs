@@ -27,7 +27,7 @@ namespace ICU.BOL
             try
             {
                 using (var client = new WebClient())
-                using (client.OpenRead("http://www.google.com/"))
+                using (client.OpenRead(System.Configuration.ConfigurationManager.AppSettings["ConnectionCheckURL"] ?? "http://www.google.com/"))
                     return true;
             }
             catch

@@ -164,7 +164,7 @@ namespace ICU.BOL
                         {
                             UseAlternative = false;
                         }
-                        if (fileString.Length == 7)
+                        if (fileString.Length >= 7)
                         {
                             DelaySeconds = fileString[6].ToInt();
                         }

@@ -44,7 +44,7 @@ namespace ICU.Tests
         {
             WriteDisplayConfig();
             InsertScreen(true, "03:00");
-            File.WriteAllText(InMainPath("updConfig.txt"), "version=2.0|01:00|false|" + Utils.MainPath + "|Old|5|0|False", Encoding.Unicode);
+            File.WriteAllText(InMainPath("updConfig.txt"), "version=2.0|01:00|false|" + Utils.MainPath + "|Old|5|30|True", Encoding.Unicode);
             var config = new Config();
             Assert.That(config.HasError, Is.False, config.Message);
             Assert.That(config.NoConfig, Is.False);
@@ -52,7 +52,8 @@ namespace ICU.Tests
             Assert.That(config.DisplayName, Is.EqualTo("Lobby"));
             Assert.That(config.RestartPC, Is.True);
             Assert.That(config.RestartPCTime, Is.EqualTo("03:00"));
-            Assert.That(File.ReadAllText(InMainPath("updConfig.txt")), Does.StartWith("version=1.0|03:00|02:00|"));
+            Assert.That(new object[] { config.DisplayVersion, config.DelaySeconds, config.UseAlternative }, Is.EqualTo(new object[] { "2.0", 30, true }));
+            Assert.That(File.ReadAllText(InMainPath("updConfig.txt")), Does.StartWith("version=2.0|03:00|02:00|").And.EndWith("|30|True"));
         }
 
         [Test]
@@ -141,6 +142,7 @@ namespace ICU.Tests
         [Test]
         public void CheckDisplayAsksForAnUpdateOnlyForANewerVersion()
         {
+            Assert.That(new ICSoftwareVersion().CheckDisplay("").EnableUpdate, Is.False);
             Insert("SolbeVio_UpdateSoftware", new { InternalID = "ICDISP", SoftwareVersion = "2.0.0" });
             var version = new ICSoftwareVersion().CheckDisplay("1.9.0");
             Assert.That(version.EnableUpdate, Is.True);

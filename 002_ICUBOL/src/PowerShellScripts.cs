@@ -10,10 +10,11 @@ namespace ICU.BOL
 
         /// <summary>
         /// Each line is a separate net.exe command, so the text must run where line breaks split
-        /// commands; it sets the account to never expire and lifts the password age limit.
+        /// commands; net asks for the password (*), then it sets the account to never expire and lifts
+        /// the password age limit.
         /// </summary>
         public static string ActivateAdminUser = @"Net user administrator /active:yes
-            Net user administrator Password /fullname:""Display-Admin"" /comment:""Display-Admin -kun fantasien sætter grænser..""
+            Net user administrator * /fullname:""Display-Admin"" /comment:""Display-Admin -kun fantasien sætter grænser..""
             Net user administrator /expires:never /passwordchg:no
             Net accounts /maxpwage:unlimited";
 

@@ -116,7 +116,7 @@ namespace ICU.BOL
         public static string RunProc_Adv(string procName, string procArguments = "")
         {
             string output = "";
-            Process p = new Process()
+            using (Process p = new Process()
             {
                 StartInfo = new ProcessStartInfo()
                 {
@@ -127,17 +127,18 @@ namespace ICU.BOL
                     RedirectStandardOutput = true,
                     CreateNoWindow = true
                 }
-            };
-
-            p.Start();
-            // Output is read to the end before WaitForExit, so a child that fills the pipe cannot
-            // block waiting for the reader.
-            while (!p.StandardOutput.EndOfStream)
+            })
             {
-                string line = p.StandardOutput.ReadLine();
-                output += line + Environment.NewLine;
+                p.Start();
+                // Output is read to the end before WaitForExit, so a child that fills the pipe cannot
+                // block waiting for the reader.
+                while (!p.StandardOutput.EndOfStream)
+                {
+                    string line = p.StandardOutput.ReadLine();
+                    output += line + Environment.NewLine;
+                }
+                p.WaitForExit();
             }
-            p.WaitForExit();
 
             return output;
         }

@@ -52,8 +52,14 @@ namespace ICU.BOL
                 Message = "Customer ID not set";
                 return false;
             }
+            string urlAndDB = GetURLandDB(CustomerID);
+            if (urlAndDB == null)
+            {
+                Message = "Customer config not read";
+                return false;
+            }
             //normal Config Decrypted Format
-            string unenccfg = ScreenID.ToString() + "|" + DisplayName + "|" + SerialNo + "|" + CustomerID.ToString() + "|" + GetURLandDB(CustomerID) + "|" + GetDefaultDesignID(ScreenID).ToString();
+            string unenccfg = ScreenID.ToString() + "|" + DisplayName + "|" + SerialNo + "|" + CustomerID.ToString() + "|" + urlAndDB + "|" + GetDefaultDesignID(ScreenID).ToString();
 
             File.WriteAllText(Utils.MainPath + @"\Config.txt", unenccfg.Encrypt());
             return true;
@@ -69,14 +75,12 @@ namespace ICU.BOL
                 + ScreenID + "|" 
                 + DelaySeconds.ToString() + "|" + UseAlternative.ToString(), System.Text.Encoding.Unicode);
 
-            Db.RunSQLCommands(@"UPDATE CMS_Screens SET RestartPC=@respc, RestartApp=@resapp, RestartAppTime=@apptime, RestartPCTime=@pctime WHERE Id=@id;",
+            return Db.RunSQLCommands(@"UPDATE CMS_Screens SET RestartPC=@respc, RestartApp=@resapp, RestartAppTime=@apptime, RestartPCTime=@pctime WHERE Id=@id;",
                 new SqlParameter("@respc", RestartPC),
                 new SqlParameter("@resapp", RestartApp),
                 new SqlParameter("@apptime", RestartAppTime),
                 new SqlParameter("@pctime", RestartPCTime),
                 new SqlParameter("@id", ScreenID));
-
-            return true;
         }
 
         public Config ImportFromDisplayConfig()
@@ -191,7 +195,7 @@ namespace ICU.BOL
                         }
                         else
                         {
-                            RestartApp = true;
+                            RestartApp = false;
                             RestartAppTime = "06:30";
                         }
                     }
@@ -405,9 +409,6 @@ namespace ICU.BOL
                             RestartApp = dt.Rows[0]["RestartApp"].ToString().ToBool();
                             RestartAppTime = RestartApp ? dt.Rows[0]["RestartAppTime"].ToString() : "02:00";
                             RestartPCTime = RestartPC ? dt.Rows[0]["RestartPCTime"].ToString() : "02:00";
-                            DisplayVersion = "1.0";
-                            DelaySeconds = 0;
-                            UseAlternative = false;
 
                             SaveConfigFile();
                         }
@@ -451,7 +452,7 @@ namespace ICU.BOL
             try
             {
                 Version regVersion = new Version(CurrentRegisteredVersion != "" ? CurrentRegisteredVersion : "1.8.0");
-                Version newestVersion = new Version(GetDisplayVersion(CurrentRegisteredVersion));
+                Version newestVersion = new Version(GetDisplayVersion(regVersion.ToString()));
 
                 if (regVersion.CompareTo(newestVersion) < 0)
                 {

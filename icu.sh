@@ -10,7 +10,7 @@ case "${1:-}" in
   start) data=stubs/mssql/data.sql ;;
   *) echo "usage: bash icu.sh test|start" >&2; exit 2 ;;
 esac
-python3 stubs/mssql/server.py 14330 001_ICUDAL/sql/schema.sql $data & server=$!
+python3 stubs/mssql/server.py 14330 ICU.DAL/sql/schema.sql $data & server=$!
 trap 'kill $server' EXIT
 dotnet build tests/ICU.Tests.csproj -nologo -v q || exit 1
 export MONO_IOMAP=all LANG=da_DK.UTF-8

@@ -26,7 +26,6 @@ namespace ICU.BOL
             // DayOfWeek counts Sunday as 0 and Saturday as 6, so the stored day codes must use the
             // same numbering for BETWEEN to match.
             int currentDayCode = (int)DateTime.Now.DayOfWeek;
-            var currentTime = $"31-12-2000 {DateTime.Now.ToString("HH:mm")}".ToDateTime();
             // The BETWEEN test only matches spans where StartDayCode <= EndDayCode; a span that
             // wraps past Saturday into Sunday never matches.
             DataTable dt = Db.RunSQLGet("SELECT * FROM CMS_ScreenHardware_Schedule WHERE ScreenID=@ScreenID AND @CurDay BETWEEN StartDayCode AND EndDayCode ORDER BY StartDayCode, EndDayCode, StartupTime, ShutdownTime;",

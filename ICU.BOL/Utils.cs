@@ -40,13 +40,13 @@ namespace ICU.BOL
         {
             try
             {
-                using (var client = new StreamReader(CheckFile))
+                using (var reader = new StreamReader(CheckFile))
                 {
-                    var result = client.ReadToEnd();
+                    var result = reader.ReadToEnd();
 
                     // ReadToEnd never returns null, so only an empty file makes this false; a
                     // missing or unreadable file goes to the catch.
-                    if (result.ToString() != "" && result.ToString() != null)
+                    if (result != "" && result != null)
                     {
                         return true;
                     }
@@ -78,15 +78,11 @@ namespace ICU.BOL
             try
             {
                 string appName = "ObmeTra Display";
-                bool PhysicalPlayer = false;
 
                 // The player executable name only chooses which app is started; UseAlternative
                 // overrides both names.
                 if (File.Exists(MainPath + @"\InfoCenter Player.exe"))
-                {
-                    PhysicalPlayer = true;
                     appName = "ObmeTra Player";
-                }
 
                 if (UseAlternative)
                     appName = "AlternativePlayer";

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using ICU.DAL;
-using System.Security.Cryptography;
 using System.Text;
 using System.IO;
 using System.ComponentModel;
@@ -103,7 +102,7 @@ namespace ICU.BOL
                         if (dt.Rows.Count > 0)
                         {
                             //New UPdates
-                            RestartPC = dt.Rows[0]["RestartPC"].ToString().ToBool(); ;
+                            RestartPC = dt.Rows[0]["RestartPC"].ToString().ToBool();
                             RestartApp = dt.Rows[0]["RestartApp"].ToString().ToBool();
                             RestartAppTime = RestartApp ? dt.Rows[0]["RestartAppTime"].ToString() : "02:00";
                             RestartPCTime = RestartPC ? dt.Rows[0]["RestartPCTime"].ToString() : "02:00";
@@ -139,16 +138,9 @@ namespace ICU.BOL
             ForceRestartPC = false;
             ForceAppUpdate = false;
             ForceRestartApp = false;
-            bool Exists = false;
-            string file = "updConfig.txt";
-            file = Utils.MainPath + @"\updConfig.txt";
+            string file = Utils.MainPath + @"\updConfig.txt";
 
             if (File.Exists(file))
-            {
-                Exists = true;                
-            }
-
-            if (Exists)
             {
                 //multiupdate version
                 try
@@ -405,7 +397,7 @@ namespace ICU.BOL
                         if (dt.Rows.Count > 0)
                         {
                             //New UPdates
-                            RestartPC = dt.Rows[0]["RestartPC"].ToString().ToBool(); ;
+                            RestartPC = dt.Rows[0]["RestartPC"].ToString().ToBool();
                             RestartApp = dt.Rows[0]["RestartApp"].ToString().ToBool();
                             RestartAppTime = RestartApp ? dt.Rows[0]["RestartAppTime"].ToString() : "02:00";
                             RestartPCTime = RestartPC ? dt.Rows[0]["RestartPCTime"].ToString() : "02:00";
@@ -607,9 +599,6 @@ namespace ICU.BOL
     {        
         public static string Encrypt(this string Data)
         {
-            SHA1Managed sha1 = new SHA1Managed();
-            var hash1 = Convert.ToBase64String(sha1.ComputeHash(System.Text.Encoding.Unicode.GetBytes(Data)));
-
             return Convert.ToBase64String(Encoding.Unicode.GetBytes(Data));
         }
 

@@ -17,15 +17,15 @@ namespace ICU.BOL
         /// </summary>
         public ActiveTime(string ScreenID)
         {
-            var screenHardwareSchedule = ScreenHardwareSchedule.GetToday(ScreenID);
+            var schedules = ScreenHardwareSchedule.GetToday(ScreenID);
 
-            if (screenHardwareSchedule != null && screenHardwareSchedule.Count > 0)
+            if (schedules != null && schedules.Count > 0)
             {
                 ActiveTimeFound = true;
-                StartDayCode = screenHardwareSchedule[0].StartDayCode;
-                EndDayCode = screenHardwareSchedule[0].EndDayCode;
-                StartupTime = screenHardwareSchedule[0].StartupTime;
-                ShutdownTime = screenHardwareSchedule[0].ShutdownTime;
+                StartDayCode = schedules[0].StartDayCode;
+                EndDayCode = schedules[0].EndDayCode;
+                StartupTime = schedules[0].StartupTime;
+                ShutdownTime = schedules[0].ShutdownTime;
             }
             else
             {  // Set defaults to turn monitor off if none are specified

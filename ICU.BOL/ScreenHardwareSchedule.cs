@@ -21,7 +21,7 @@ namespace ICU.BOL
         /// </summary>
         public static List<ScreenHardwareSchedule> GetToday(string ScreenID)
         {
-            List<ScreenHardwareSchedule> ScreenHardwareSchedules = new List<ScreenHardwareSchedule>();
+            List<ScreenHardwareSchedule> schedules = new List<ScreenHardwareSchedule>();
 
             // DayOfWeek counts Sunday as 0 and Saturday as 6, so the stored day codes must use the
             // same numbering for BETWEEN to match.
@@ -47,7 +47,7 @@ namespace ICU.BOL
                     // is one continuous window and not one window per day.
                     string _shutdownTime = (EndDayCode != currentDayCode ? DateTime.Now.AddDays(EndDayCode - currentDayCode).ToString("dd-MM-yyyy") + " " + row["ShutdownTime"].ToDateTime().ToShortTimeString() : DateTime.Now.ToString("dd-MM-yyyy") + " " + row["ShutdownTime"].ToDateTime().ToShortTimeString());
 
-                    ScreenHardwareSchedule ScreenHardwareSchedule = new ScreenHardwareSchedule()
+                    ScreenHardwareSchedule schedule = new ScreenHardwareSchedule()
                     {
                         Id = row["Id"].ToString().ToInt(),
                         StartDayCode = row["StartDayCode"].ToString().ToInt(),
@@ -57,14 +57,14 @@ namespace ICU.BOL
                         IsActiveTime = _startime.ToDateTime() <= DateTime.Now && _shutdownTime.ToDateTime() > DateTime.Now
                     };
 
-                    if (ScreenHardwareSchedule.IsActiveTime)
+                    if (schedule.IsActiveTime)
                     {
-                        ScreenHardwareSchedules.Add(ScreenHardwareSchedule);
+                        schedules.Add(schedule);
                     }
                 }
             }
 
-            return ScreenHardwareSchedules;
+            return schedules;
         }
     }
 }
